@@ -1,0 +1,7 @@
+namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
+{
+    public enum InstrumentType
+    {
+        TriosMercury
+    }
+}

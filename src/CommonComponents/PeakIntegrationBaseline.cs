@@ -1,0 +1,6 @@
+namespace CalroVex.CommonComponents.Analysis
+{
+    public enum PeakIntegrationBaseline
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace CalroVex.InstrumentSupport.TrayAndPans
+{
+    public enum MercuryPanTypesEnum
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace CalroVex.MercuryCommonCalibrationService
+{
+    public enum MercuryTransformationErrors
+    {
+        None,
+        DataError,
+        CurveFitError,
+        ValidationError
+    }
+}

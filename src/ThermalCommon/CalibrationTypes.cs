@@ -1,0 +1,8 @@
+namespace CalroVex.ThermalCommon.Calibration
+{
+    public enum CalibrationTypes
+    {
+        SdtTemperature,
+        SdtKCell
+    }
+}
