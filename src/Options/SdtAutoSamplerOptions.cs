@@ -56,9 +56,10 @@ namespace CalroVex.Mercury.SDTUI.Options
                 // not mark the option as modified.
                 chkUnloadPans.Checked = _mercuryInstrument.Cortex.UnloadPansEndOfSequence;
                 chkUnloadPans.CheckedChanged += new EventHandler(OnChecked);
-                // Set after InitializeComponent wired OnChecked to this box, so loading the stored
-                // state already marks the autosampler option as modified.
+                // Set after InitializeComponent wired OnChecked to this box, so the flag that loading
+                // the stored state raises is cleared.
                 chkEnableAutosamplerLid.Checked = _triosSDTInstrument.TheMercuryInstrument.AutoSampler.IsEnabled;
+                _enableAutoSamplerModified = false;
             }
 
             SetEnabled();
@@ -90,12 +91,12 @@ namespace CalroVex.Mercury.SDTUI.Options
         private void UpdateAsCheckBoxe()
         {
             chkEnableAutosamplerLid.Enabled = true;
-            chkEnableAutosamplerLid.Checked = true;
+            chkEnableAutosamplerLid.Checked = _mercuryInstrument.AutoSampler.IsEnabled;
         }
 
         /// <summary>
-        /// Runs on every visibility change, each time forcing the enable box to checked; the
-        /// CheckedChanged this raises flags the option for saving.
+        /// Runs on every visibility change, each time showing the instrument's stored state in the
+        /// enable box.
         /// </summary>
         private void OptionAutoSampler_VisibleChanged(object sender, EventArgs e)
         {
