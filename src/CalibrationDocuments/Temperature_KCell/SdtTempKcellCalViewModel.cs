@@ -309,9 +309,9 @@ namespace CalroVex.Mercury.SDTUI.CalibrationDocuments.Temperature_KCell
 						foreach ( var analysis in KCellCalSummary.KCellInputAnalysis[standard] )
 						{
 							// Mirror of the temperature handler: the temperature summary is given
-							// the K-cell input dictionary, and the temperature average is
-							// refreshed only when a run's temperature offset flag changes. The
-							// K-cell standard is updated on every property change.
+							// the K-cell input dictionary, and its average is refreshed when a
+							// run's temperature offset flag changes. The K-cell standard and the
+							// K-cell average follow every property change.
 							analysis.PropertyChanged += ( sender, args ) =>
 							{
 								if ( TempCalSummary != null )
@@ -323,6 +323,7 @@ namespace CalroVex.Mercury.SDTUI.CalibrationDocuments.Temperature_KCell
 								}
 
 								UpdateKCell( sender as TempCalKCellAnalysis );
+								UpdateAverage();
 							};
 							newInputList.Add( analysis );
 						}
