@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using CalroVex.InstrumentMercurySdt;
 using CalroVex.InstrumentTriosMercurySDT;
@@ -54,6 +55,17 @@ namespace CalroVex.Mercury.SDTUI.Tests
 
                 _sdt.Cortex.UnloadPansEndOfSequence = false;
                 Assert.False(Box(page, "chkUnloadPans").Checked);
+
+                // A change raised off the UI thread reaches the box on the thread that owns it.
+                page.CreateControl();
+                int boxThread = 0;
+                Box(page, "chkUnloadPans").CheckedChanged += (sender, e) => boxThread = Thread.CurrentThread.ManagedThreadId;
+                var cortexThread = new Thread(() => _sdt.Cortex.UnloadPansEndOfSequence = true);
+                cortexThread.Start();
+                cortexThread.Join();
+                Application.DoEvents();
+                Assert.True(Box(page, "chkUnloadPans").Checked);
+                Assert.Equal(Thread.CurrentThread.ManagedThreadId, boxThread);
             }
         }
 
@@ -72,7 +84,10 @@ namespace CalroVex.Mercury.SDTUI.Tests
                 Assert.True(_sdt.Cortex.UnloadPansEndOfSequence);
                 Assert.Equal(0, autoSamplerWrites);
 
+                // The user's choice outlives the page being hidden and shown again before saving.
                 Box(page, "chkEnableAutosamplerLid").Checked = false;
+                page.Visible = false;
+                page.Visible = true;
                 page.SaveDataChanges(true);
                 Assert.False(_sdt.AutoSampler.IsEnabled);
             }

@@ -82,21 +82,30 @@ namespace CalroVex.Mercury.SDTUI.Options
             // Busy state changes re-evaluate whether the page can be edited.
             if (propertyChangedEventArgs.PropertyName == "InstrumentIsBusy")
                 SetEnabled();
-            // Keeps the box in step with the stored value; the assignment raises CheckedChanged,
-            // so the option is then treated as modified.
+            // Keeps the box in step with the stored value, on the thread that owns it; the
+            // assignment raises CheckedChanged, so the option is then treated as modified.
             if (propertyChangedEventArgs.PropertyName == "UnloadPansEndOfSequence")
-                chkUnloadPans.Checked = _mercuryInstrument.Cortex.UnloadPansEndOfSequence;
+            {
+                if (InvokeRequired)
+                    BeginInvoke(new MethodInvoker(() => chkUnloadPans.Checked = _mercuryInstrument.Cortex.UnloadPansEndOfSequence));
+                else
+                    chkUnloadPans.Checked = _mercuryInstrument.Cortex.UnloadPansEndOfSequence;
+            }
         }
 
         private void UpdateAsCheckBoxe()
         {
             chkEnableAutosamplerLid.Enabled = true;
-            chkEnableAutosamplerLid.Checked = _mercuryInstrument.AutoSampler.IsEnabled;
+            if (!_enableAutoSamplerModified)
+            {
+                chkEnableAutosamplerLid.Checked = _mercuryInstrument.AutoSampler.IsEnabled;
+                _enableAutoSamplerModified = false;
+            }
         }
 
         /// <summary>
         /// Runs on every visibility change, each time showing the instrument's stored state in the
-        /// enable box.
+        /// enable box unless the user has changed it and not yet saved.
         /// </summary>
         private void OptionAutoSampler_VisibleChanged(object sender, EventArgs e)
         {
@@ -144,6 +153,8 @@ namespace CalroVex.Mercury.SDTUI.Options
             if (disposing)
             {
                 if (components != null) components.Dispose();
+                _addIcon.Dispose();
+                _deleteIcon.Dispose();
                 // Unsubscribes from the instrument's events so that a disposed panel is no longer
                 // referenced and called by them.
                 _mercuryInstrument.Cortex.PropertyChanged -= CortexOnPropertyChanged;
