@@ -99,6 +99,7 @@ namespace CalroVex.Mercury.SDTUI.Options
             if (!_enableAutoSamplerModified)
             {
                 chkEnableAutosamplerLid.Checked = _mercuryInstrument.AutoSampler.IsEnabled;
+                // Clears the flag that the assignment raises through OnChecked.
                 _enableAutoSamplerModified = false;
             }
         }
