@@ -93,7 +93,7 @@ namespace CalroVex.Mercury.SDTUI.Options
             }
         }
 
-        private void UpdateAsCheckBoxe()
+        private void UpdateAutoSamplerCheckBox()
         {
             chkEnableAutosamplerLid.Enabled = true;
             if (!_enableAutoSamplerModified)
@@ -110,7 +110,7 @@ namespace CalroVex.Mercury.SDTUI.Options
         /// </summary>
         private void OptionAutoSampler_VisibleChanged(object sender, EventArgs e)
         {
-            UpdateAsCheckBoxe();
+            UpdateAutoSamplerCheckBox();
         }
 
         private void SetEnabled()
