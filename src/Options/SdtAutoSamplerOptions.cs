@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
@@ -23,7 +24,7 @@ namespace CalroVex.Mercury.SDTUI.Options
         private readonly Bitmap _addIcon = new Bitmap(Resources.row_add);
         private readonly Bitmap _deleteIcon = new Bitmap(Resources.table_delete);
         private readonly TriosMercurySdtInstrument _triosSDTInstrument;
-        private readonly System.Collections.Generic.Dictionary<MercuryPanTypesEnum, string> panTypeDictionary = new System.Collections.Generic.Dictionary<MercuryPanTypesEnum, string>();
+        private readonly Dictionary<MercuryPanTypesEnum, string> panTypeDictionary = new Dictionary<MercuryPanTypesEnum, string>();
         private bool _enableAutoSamplerModified;
         private IMercuryInstrument _mercuryInstrument;
         private bool _unloadPanModified;
@@ -44,8 +45,7 @@ namespace CalroVex.Mercury.SDTUI.Options
             _triosSDTInstrument = instrument as TriosMercurySdtInstrument;
             if (_triosSDTInstrument != null)
             {
-                IMercuryInstrument mercuryInstrument = _triosSDTInstrument.TheMercuryInstrument;
-                _mercuryInstrument = mercuryInstrument;
+                _mercuryInstrument = _triosSDTInstrument.TheMercuryInstrument;
 
                 SetStyle(ControlStyles.DoubleBuffer | ControlStyles.AllPaintingInWmPaint | ControlStyles.ResizeRedraw | ControlStyles.UserPaint | ControlStyles.SupportsTransparentBackColor, true);
                 Dock = DockStyle.Fill;
@@ -133,14 +133,13 @@ namespace CalroVex.Mercury.SDTUI.Options
         /// <inheritdoc />
         public bool SaveDataChanges(bool allPanelsBeforeSucceeded)
         {
-            bool success = true;
             // Only options flagged by OnChecked are written back, so untouched settings are not
             // rewritten on save.
             if (_enableAutoSamplerModified)
                 _triosSDTInstrument.TheMercuryInstrument.AutoSampler.IsEnabled = chkEnableAutosamplerLid.Checked;
             if (_unloadPanModified)
                 _mercuryInstrument.Cortex.UnloadPansEndOfSequence = chkUnloadPans.Checked;
-            return success;
+            return true;
         }
 
         /// <inheritdoc />
