@@ -138,9 +138,7 @@ namespace CalroVex.Mercury.SDTUI.CalibrationDocuments.Temperature_KCell
 		{
 			get
 			{
-				var print = Resources.TZeroCalibrationTemplate;
-				print = CommonPrintStringReplace( print );
-				return print;
+				return CommonPrintStringReplace( Resources.TZeroCalibrationTemplate );
 			}
 		}
 
@@ -220,7 +218,7 @@ namespace CalroVex.Mercury.SDTUI.CalibrationDocuments.Temperature_KCell
 					if ( analysisInstrument.InstrumentType == InstrumentType.TriosMercury )
 					{
 						var inst = analysisInstrument as TriosMercuryCommonInstrument;
-						if ( inst != null ) InstrumentService = inst.TheMercuryInstrument as CalroVex.InstrumentMercurySdt.SDTInstrument;
+						if ( inst != null ) InstrumentService = inst.TheMercuryInstrument as SDTInstrument;
 					}
 				}
 			}
@@ -359,7 +357,7 @@ namespace CalroVex.Mercury.SDTUI.CalibrationDocuments.Temperature_KCell
 		{
 			if ( IsTempCalOnly )
 			{
-				if ( InstrumentService != null && InstrumentService.IsConnected && InstrumentService is CalroVex.InstrumentMercurySdt.SDTInstrument )
+				if ( InstrumentService != null && InstrumentService.IsConnected && InstrumentService is SDTInstrument )
 				{
 					SelectedInputFilesTempAverageList = TempCalSummary.FillResponseWithAverageApplied();
 				}
@@ -417,7 +415,7 @@ namespace CalroVex.Mercury.SDTUI.CalibrationDocuments.Temperature_KCell
 
 			if ( mercuryInstrument == null )
 				return;
-			if ( !( ( (TriosMercuryCommonInstrument)mercuryInstrument ).TheMercuryInstrument is SDTInstrument ) )
+			if ( !( mercuryInstrument.TheMercuryInstrument is SDTInstrument ) )
 				return;
 
 			// The zone comment is a comma-separated list whose shape selects the view: "Curie"
@@ -437,7 +435,7 @@ namespace CalroVex.Mercury.SDTUI.CalibrationDocuments.Temperature_KCell
 					// results keep the default of false.
 					if ( ( AnalysisDocument.Results as ResultsFileMercuryCalAnalysis ).InstrumentProtocolVersion > 2 )
 					{
-						isExothermDown = !( (SuperValue)( (ResultsFile)( AnalysisDocument.Results as ResultsFileMercuryCalAnalysis ) ).ScalarPool.MainBucket[ScalarIds.IsExothermDown] ).GetBool();
+						isExothermDown = !AnalysisDocument.Results.ScalarPool.MainBucket[ScalarIds.IsExothermDown].GetBool();
 					}
 					ShowOnsetExperiment( ThermalVariableConstants.SampleTempRawC, SDTTempCalAnalysisVariables.UncalibratedTemperatureDifference, input.ResultFileProcedureGuid, double.Parse( comment[0] ), double.Parse( comment[1] ), isExothermDown );
 				}
@@ -446,10 +444,10 @@ namespace CalroVex.Mercury.SDTUI.CalibrationDocuments.Temperature_KCell
 			else
 			{
 				//This is Kcell Cal Analysis
-				if ( comment.Count() == 3 )
+				if ( comment.Length == 3 )
 					ShowExperiment( SDTTempCalAnalysisVariables.TemperatureVariable, SDTTempCalAnalysisVariables.UncalibratedHeatFlow, input.ResultFileProcedureGuid, double.Parse( comment[0] ), double.Parse( comment[1] ), (PeakIntegrationBaseline)int.Parse( comment[2] ) );
 
-				if ( comment.Count() == 2 )
+				if ( comment.Length == 2 )
 					ShowExperiment( SDTTempCalAnalysisVariables.TemperatureVariable, SDTTempCalAnalysisVariables.UncalibratedHeatFlow, input.ResultFileProcedureGuid, double.Parse( comment[0] ), double.Parse( comment[1] ) );
 			}
 		}
@@ -529,7 +527,7 @@ namespace CalroVex.Mercury.SDTUI.CalibrationDocuments.Temperature_KCell
 					// neighbours; with 660, 420 and 415 the gap 420 - 415 = 5 is at most 10 and
 					// the calibration is refused. A single point has no neighbour and always
 					// passes this check.
-					foreach ( var value in temperatureResponse.TemperatureTableList.Select( x => x.Measured ).ToList().OrderByDescending( x => x ) )
+					foreach ( var value in temperatureResponse.TemperatureTableList.Select( x => x.Measured ).OrderByDescending( x => x ) )
 					{
 						if ( float.IsNaN( value ) || float.IsInfinity( value ) )
 						{
