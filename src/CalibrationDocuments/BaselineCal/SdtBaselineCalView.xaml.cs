@@ -37,7 +37,7 @@ namespace CalroVex.Mercury.SDTUI.CalibrationDocuments.BaselineCal
             // ViewModel directly, so the value has to be set before that call.
             ViewModel = new SdtBaselineCalViewModel(doc);
 
-            // Intilaize the viewmodel first, then the xaml file
+            // Initialize the viewmodel first, then the xaml file
             InitializeComponent();
         }
         /// <summary>

@@ -37,7 +37,7 @@ namespace CalroVex.Mercury.SDTUI.CalibrationDocuments.HeatCapacity
             // when InitializeComponent builds its bindings.
             ViewModel = new HeatCpCalViewModel(doc);
 
-            // Intilaize the viewmodel first, then the xaml file
+            // Initialize the viewmodel first, then the xaml file
             InitializeComponent();
         }
         /// <summary>
